@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// A component with no members or behaviour.
+/// </summary>
+public class DeveloperAccess : MonoBehaviour {}
