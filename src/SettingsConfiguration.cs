@@ -32,11 +32,11 @@ public class SettingsConfiguration {
 	public void InvokeSettings()
 	{
 		Localization.currentLanguage = language;
-		// Desktop applies volume levels and resolution; tablet and phone apply on/off toggles and
+		// PC applies volume levels and resolution; tablet and phone apply on/off toggles and
 		// orientation instead. Other device values apply only the language.
 		switch (DeviceChange.device)
 		{
-			case Device.Desktop:
+			case Device.PC:
 				SoundController.instance.Volume_music = musicVolume;
 				SoundController.instance.Volume_effects = soundVolume;
 				Screen.SetResolution (resolution_width, resolution_height, fullscreenOn);

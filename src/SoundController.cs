@@ -267,7 +267,8 @@ public class SoundController : MonoBehaviour {
     }
     public IEnumerator ChangeMusic(AudioSource audioSource) {
 
-        if (DeviceChange.device == DeviceType.Android) {
+        // Phone and tablet (the Android builds) follow the music volume; PC follows the sound toggle.
+        if (DeviceChange.device != Device.PC) {
             audioSource.volume = Volume_music;
         } else {
             audioSource.mute = !sound_on;

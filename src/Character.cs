@@ -1,0 +1,6 @@
+/// <summary>
+/// The animals of the levels.
+/// </summary>
+public class Character {
+	public enum CharacterType { duck, fox, buffallo, bear }
+}
