@@ -13,7 +13,7 @@ using Xunit;
 /// Starts the example's scenes from an emptied engine and plays input into them.
 /// </summary>
 static class Play {
-	public static void Start(string scene = "LevelSelect", string device = "pc", bool keepSave = false) {
+	public static void Start(string scene = "LevelSelect", string device = "pc", bool keepSave = false, bool signIn = true) {
 		foreach (FieldInfo f in typeof(EventsHandler).GetFields())
 			if (typeof(Delegate).IsAssignableFrom(f.FieldType))
 				f.SetValue(null, null);
@@ -22,7 +22,7 @@ static class Play {
 		Cursor.developerAccess = false;
 		CameraMovement.isDragging = false;
 		PlayerData.currentLevel = 0;
-		PlayGamesPlatform.signInSucceeds = true;
+		PlayGamesPlatform.signInSucceeds = signIn;
 		EventSystem.pointerOverGameObject = false;
 		if (!keepSave)
 			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
