@@ -84,8 +84,13 @@ public class MapTests {
 	}
 
 	[Fact]
-	public void ClickOnButtonEntersLevelAndHoverSelects() {
+	public void ClickOnUnlockedButtonEntersLevelAndHoverSelects() {
 		Start();
+		MouseTo(new Vector3(8, 0));
+		Mouse(true);
+		Mouse(false);
+		Seconds(1);
+		Assert.Equal("LevelSelect", Scene);
 		MouseTo(new Vector3(4, 0));
 		Assert.Equal(1, Selected);
 		Mouse(true);
