@@ -7,7 +7,6 @@ namespace UnityEngine {
 	public class Material {
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		public void SetFloat(string name, float value) => floats[name] = value;
-		public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0;
 	}
 }
 
