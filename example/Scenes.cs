@@ -68,7 +68,7 @@ public static class Scenes {
 	/// <summary>
 	/// Makes an object with its components set up before they wake, as a scene file does.
 	/// </summary>
-	public static GameObject Make(string name, Vector3 position, Action<GameObject> setup) {
+	static GameObject Make(string name, Vector3 position, Action<GameObject> setup) {
 		GameObject go = new GameObject(name);
 		go.SetActive(false);
 		go.transform.position = position;
@@ -123,7 +123,7 @@ public static class Scenes {
 		Managers();
 		Make("GameController", Vector3.zero, go => Add<GameController>(go));
 		Make("EventSystem", Vector3.zero, go => Add<EventSystem>(go));
-		LevelsLoader loader = Add<LevelsLoader>(Make("LevelsLoader", Vector3.zero, go => {}), l => l.digitPrefabs = digits);
+		Make("LevelsLoader", Vector3.zero, go => Add<LevelsLoader>(go, l => l.digitPrefabs = digits));
 		foreach (var b in buttons) {
 			GameObject button = Make("Level " + b.level, new Vector3(b.x, b.y, 0), go => {
 				Add<Animator>(go);
