@@ -253,7 +253,9 @@ public class SoundController : MonoBehaviour {
                 }
                 break;
             default:
-                // Unknown scenes leave music silent rather than keeping the old track.
+                // Unknown scenes pause the old track and leave music silent.
+                if (activeMusicChannel != null)
+                    activeMusicChannel.Pause();
                 activeMusicChannel = null;
                 break;
         }
@@ -267,11 +269,11 @@ public class SoundController : MonoBehaviour {
     }
     public IEnumerator ChangeMusic(AudioSource audioSource) {
 
-        // Phone and tablet (the Android builds) follow the music volume; PC follows the sound toggle.
+        // Phone and tablet (the Android builds) follow the music volume; PC follows the music toggle.
         if (DeviceChange.device != Device.PC) {
             audioSource.volume = Volume_music;
         } else {
-            audioSource.mute = !sound_on;
+            audioSource.mute = !music_on;
         }
         audioSource.Play();
         // Fades the current active channel over 4 seconds before the new source becomes active.

@@ -24,16 +24,20 @@ public class AudioTests {
 		Seconds(2);
 		Assert.Equal("Credits", Scene);
 		Assert.DoesNotContain(Sources, a => a.isPlaying);
+		Start();
+		SoundController.instance.PlayMusic("Credits");
+		SoundController.instance.PlayMusic("Credits");
+		Assert.DoesNotContain(Sources, a => a.isPlaying);
 	}
 
 	[Fact]
-	public void ChangeMusicMutesBySoundOnPcAndSetsVolumeOnPhone() {
+	public void ChangeMusicMutesByMusicOnPcAndSetsVolumeOnPhone() {
 		Start();
 		SoundController sound = SoundController.instance;
 		AudioSource map = Playing("map"), next = Sources.First(a => a.clip.name == "menu");
 		sound.ToggleSound(false);
 		sound.StartCoroutine(sound.ChangeMusic(next));
-		Assert.True(next.isPlaying && next.mute);
+		Assert.True(next.isPlaying && !next.mute);
 		Seconds(4.1f);
 		Assert.False(map.isPlaying);
 		Start(device: "phone");
