@@ -20,7 +20,7 @@ public class CameraSizer : MonoBehaviour {
 		EventsHandler.cbOrientationChanged -= OnOrientationChange;
 	}
 
-	public void OnOrientationChange(Orientation orint){
-		Camera.main.orthographicSize = orint == Orientation.Portrait ? 12f : 9.4f;
+	public void OnOrientationChange(Orientation orientation){
+		Camera.main.orthographicSize = orientation == Orientation.Portrait ? 12f : 9.4f;
 	}
 }

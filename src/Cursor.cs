@@ -16,7 +16,7 @@ public class Cursor : MonoBehaviour {
 	public static bool developerAccess = false;
 
 	LevelButton[,] buttonsGrid;
-	CameraMovement CM;
+	CameraMovement cameraMovement;
 
 	private void Start() {
 		if (DeviceChange.device == Device.PC) {
@@ -24,7 +24,7 @@ public class Cursor : MonoBehaviour {
 			EventsHandler.cbSpacePressed += EnterLevel;
 		}
 
-		CM = FindObjectOfType<CameraMovement>();
+		cameraMovement = FindObjectOfType<CameraMovement>();
 
 		buttonsGrid = CreateGrid();
 
@@ -174,7 +174,7 @@ public class Cursor : MonoBehaviour {
 		Vector3 cameraPos = newPos;
 
 		if (moveCamera)
-			CM.MoveCamera(cameraPos);
+			cameraMovement.MoveCamera(cameraPos);
 	}
 
 	public void EnterLevel(HUD.HUDMode hudMode) {

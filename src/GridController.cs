@@ -18,6 +18,6 @@ public class GridController : MonoBehaviour {
 	}
 
 	void Start () {
-		Utilities.AdjustOrtographicCamera(levelGrid);
+		Utilities.AdjustOrthographicCamera(levelGrid);
 	}
 }

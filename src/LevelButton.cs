@@ -33,7 +33,7 @@ public class LevelButton : MonoBehaviour {
 	/// A click fires on release, so a release that ends a camera drag can be discarded.
 	/// </summary>
 	private void OnMouseUp() {
-		if (!IsInetarctable())
+		if (!IsInteractable())
 			return;
 
 		if (CameraMovement.isDragging)
@@ -47,7 +47,7 @@ public class LevelButton : MonoBehaviour {
 	}
 
 	private void OnMouseDown() {
-		if (!IsInetarctable())
+		if (!IsInteractable())
 			return;
 
 		// On mobile a press selects without moving the camera. On desktop, hover does the
@@ -59,7 +59,7 @@ public class LevelButton : MonoBehaviour {
 	}
 
 	private void OnMouseOver() {
-		if (!IsInetarctable())
+		if (!IsInteractable())
 			return;
 
 		// Hover selects only on frames where the mouse actually moved.
@@ -79,12 +79,12 @@ public class LevelButton : MonoBehaviour {
 	}
 
 	public void UpdateNumbers() {
-		LevelsLoader ll = FindObjectOfType<LevelsLoader>();
+		LevelsLoader levelsLoader = FindObjectOfType<LevelsLoader>();
 
-		if (ll == null)
+		if (levelsLoader == null)
 			return;
 
-		ll.AttachNumbersToButton_Editor(this);
+		levelsLoader.AttachNumbersToButton_Editor(this);
 	}
 
 	public void PlayPoppingAnimation() {
@@ -107,7 +107,7 @@ public class LevelButton : MonoBehaviour {
         SoundController.instance.PlaySound(type);
     }
 
-	private bool IsInetarctable() {
+	private bool IsInteractable() {
         // Blocked while the pointer is over UI, a menu is open, or keys are inactive.
         if ((EventSystem.current != null &&
             EventSystem.current.IsPointerOverGameObject()) ||

@@ -53,7 +53,7 @@ public class SoundController : MonoBehaviour {
     /// One source per effect type, created on first use, so replaying a type cuts off its previous
     /// sound.
     /// </summary>
-    private Dictionary<SFX_Type, AudioSource> sfxChannels = new Dictionary<SFX_Type, AudioSource>(); // interupt
+    private Dictionary<SFX_Type, AudioSource> sfxChannels = new Dictionary<SFX_Type, AudioSource>(); // interrupt
     private Dictionary<string, AudioSource> musicChannelsMap;
     private AudioSource activeMusicChannel;
     public bool sound_on = true;
@@ -62,7 +62,7 @@ public class SoundController : MonoBehaviour {
     /// Round-robin pool for non-interrupting effects, so up to five can overlap before the oldest
     /// is reused.
     /// </summary>
-    private AudioSource[] mapChannels;// no interupt
+    private AudioSource[] mapChannels;// no interrupt
     private int mapChannels_i;
     /// <summary>
     /// Index picked by the previous interrupting sound, shared across all types.
@@ -141,7 +141,7 @@ public class SoundController : MonoBehaviour {
         // Fallback so the fades have a channel even before PlayMusic picks one.
         activeMusicChannel = musicChannelsMap["map"];
 
-        // initialize 5 audiosource for overlapping , no interupt sounds
+        // initialize 5 audiosource for overlapping , no interrupt sounds
         mapChannels = new AudioSource[5];
         for (int i = 0; i < mapChannels.Length; i++) {
             mapChannels[i] = gameObject.AddComponent<AudioSource>();
@@ -177,11 +177,11 @@ public class SoundController : MonoBehaviour {
 
     }
 
-    public void PlaySound(SoundController.SFX_Type type, bool interupt = true) {
+    public void PlaySound(SoundController.SFX_Type type, bool interrupt = true) {
         if (!sound_on)
             return;
 
-        if (interupt) {
+        if (interrupt) {
             if (!sfxChannels.ContainsKey(type)) {
                 sfxChannels.Add(type, gameObject.AddComponent<AudioSource>());
                 sfxChannels[type].loop = false;

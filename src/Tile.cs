@@ -14,7 +14,7 @@ public class Tile : IXmlSerializable {
 	TileType type;
 	public Vector2 linkedTilePosition;
 	public Action<Tile> cbTileTypeChanged;
-	public bool originalyFractured;
+	public bool originallyFractured;
 
 	public Tile(Grid grid, int x, int y)
 	{
@@ -44,7 +44,7 @@ public class Tile : IXmlSerializable {
 	public int Y { get; protected set; }
 	#endregion
 
-	#region Register and Unresgister methods
+	#region Register and Unregister methods
 	public void RegisterTileChangedCallback(Action<Tile> callback)
 	{
 		this.cbTileTypeChanged += callback;

@@ -9,7 +9,7 @@ public class Utilities{
 	/// example, a 10x6 grid at 16:9 needs height max(10/1.78, 6) = 6, so the size is 6/2 + 0.5 =
 	/// 3.5, which leaves half a tile of margin.
 	/// </summary>
-	public static void AdjustOrtographicCamera(Grid grid){
+	public static void AdjustOrthographicCamera(Grid grid){
 		if (grid == null)
 			return;
 
@@ -22,7 +22,7 @@ public class Utilities{
 		// Width/2 - 0.5.
 		Camera.main.transform.position = new Vector3(grid.Width / 2f - 0.5f, grid.Height / 2f - 0.5f, -10);
 	}
-	public static void AdjustOrtographicCameraForEditor(Grid grid){
+	public static void AdjustOrthographicCameraForEditor(Grid grid){
 		if (grid == null)
 			return;
 

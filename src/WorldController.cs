@@ -16,6 +16,6 @@ public class WorldController : MonoBehaviour {
 	}
 
 	void Start () {
-		Utilities.AdjustOrtographicCameraForEditor(editorGrid);
+		Utilities.AdjustOrthographicCameraForEditor(editorGrid);
 	}
 }
