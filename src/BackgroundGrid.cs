@@ -56,30 +56,22 @@ public class BackgroundGrid
 		}
 
 		// Same N, E, S, W then NE, SE, SW, NW order as Tile.GetNeighbors; missing cells are null.
-		BackgroundTile tmp = GetTileAt(tile.x, tile.y + 1);   // N
-		neighbors[0] = tmp;
+		neighbors[0] = GetTileAt(tile.x, tile.y + 1);   // N
 
-		tmp = GetTileAt(tile.x + 1, tile.y);    // E
-		neighbors[1] = tmp;
+		neighbors[1] = GetTileAt(tile.x + 1, tile.y);    // E
 
-		tmp = GetTileAt(tile.x , tile.y - 1);  // S
-		neighbors[2] = tmp;
+		neighbors[2] = GetTileAt(tile.x , tile.y - 1);  // S
 
-		tmp = GetTileAt(tile.x - 1 , tile.y);    // W
-		neighbors[3] = tmp;
+		neighbors[3] = GetTileAt(tile.x - 1 , tile.y);    // W
 
 		if (checkDiagonal) {
-			tmp = GetTileAt(tile.x + 1, tile.y + 1);    // NE
-				neighbors[4] = tmp;
+			neighbors[4] = GetTileAt(tile.x + 1, tile.y + 1);    // NE
 
-			tmp = GetTileAt(tile.x + 1, tile.y - 1);    // SE
-				neighbors[5] = tmp;
+			neighbors[5] = GetTileAt(tile.x + 1, tile.y - 1);    // SE
 
-			tmp = GetTileAt(tile.x - 1, tile.y - 1);    // SW
-				neighbors[6] = tmp;
+			neighbors[6] = GetTileAt(tile.x - 1, tile.y - 1);    // SW
 
-			tmp = GetTileAt(tile.x - 1, tile.y + 1);    // NW
-				neighbors[7] = tmp;
+			neighbors[7] = GetTileAt(tile.x - 1, tile.y + 1);    // NW
 		}
 
 		return neighbors;

@@ -68,9 +68,7 @@ public class Cursor : MonoBehaviour {
 
 	GameObject CreateCursor() {
 
-		GameObject newCursor = Instantiate(cursorPrefab);
-
-		return newCursor;
+		return Instantiate(cursorPrefab);
 	}
 
 	/// <summary>
@@ -171,10 +169,9 @@ public class Cursor : MonoBehaviour {
 
 		Vector3 newPos = selected.gameObject.transform.position;
 		cursor.transform.position = newPos;
-		Vector3 cameraPos = newPos;
 
 		if (moveCamera)
-			cameraMovement.MoveCamera(cameraPos);
+			cameraMovement.MoveCamera(newPos);
 	}
 
 	public void EnterLevel(HUD.HUDMode hudMode) {

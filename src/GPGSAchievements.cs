@@ -76,7 +76,7 @@ public class GPGSAchievements : MonoBehaviour
         }
         else
         {
-            Social.ReportProgress("ACHIEVEMENT_SUMMER_ID", (double)summerCount * 100d / (double)22, delegate (bool success) {
+            Social.ReportProgress("ACHIEVEMENT_SUMMER_ID", summerCount * 100d / 22, delegate (bool success) {
             });
         }
 
@@ -95,7 +95,7 @@ public class GPGSAchievements : MonoBehaviour
         }
         else
         {
-            Social.ReportProgress("ACHIEVEMENT_WINTER_ID", (double)winterCount * 100d / (double)17, delegate (bool success) {
+            Social.ReportProgress("ACHIEVEMENT_WINTER_ID", winterCount * 100d / 17, delegate (bool success) {
             });
         }
 
@@ -116,7 +116,7 @@ public class GPGSAchievements : MonoBehaviour
         }
         else
         {
-            Social.ReportProgress("ACHIEVEMENT_AUTUMN_ID", (double)autumn_Count * 100d / (double)16, delegate (bool success) {
+            Social.ReportProgress("ACHIEVEMENT_AUTUMN_ID", autumn_Count * 100d / 16, delegate (bool success) {
             });
         }
 
@@ -137,7 +137,7 @@ public class GPGSAchievements : MonoBehaviour
         }
         else
         {
-            Social.ReportProgress("ACHIEVEMENT_ALL_SEASONS_ID", (double)allCount * 100d / (double)56, delegate (bool success) {
+            Social.ReportProgress("ACHIEVEMENT_ALL_SEASONS_ID", allCount * 100d / 56, delegate (bool success) {
             });
         }
 

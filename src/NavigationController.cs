@@ -55,7 +55,7 @@ public class NavigationController : MonoBehaviour {
 	//* Object Creation
 	void CreateFadeOutCanvas()
 	{
-		fadeOutCanvas = (GameObject)Instantiate (fadeOutCanvasPrefab, transform);
+		fadeOutCanvas = Instantiate (fadeOutCanvasPrefab, transform);
 		blackSquare = fadeOutCanvas.GetComponentInChildren<Image> ();
 	}
 

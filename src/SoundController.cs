@@ -277,7 +277,7 @@ public class SoundController : MonoBehaviour {
         }
         audioSource.Play();
         // Fades the current active channel over 4 seconds before the new source becomes active.
-        yield return FadeOut((4));
+        yield return FadeOut(4);
         activeMusicChannel = audioSource;
     }
     public void StopMusic() {

@@ -92,30 +92,22 @@ public class Tile : IXmlSerializable {
 
 		// Order is N, E, S, W, then NE, SE, SW, NW with diagonals; entries are whatever GetTileAt
 		// returns for cells off the grid.
-		Tile tmp = workingGrid.GetTileAt(X, Y + 1);   // N
-		neighbors[0] = tmp;
+		neighbors[0] = workingGrid.GetTileAt(X, Y + 1);   // N
 
-		tmp = workingGrid.GetTileAt(X + 1, Y);    // E
-		neighbors[1] = tmp;
+		neighbors[1] = workingGrid.GetTileAt(X + 1, Y);    // E
 
-		tmp = workingGrid.GetTileAt(X , Y - 1);  // S
-		neighbors[2] = tmp;
+		neighbors[2] = workingGrid.GetTileAt(X , Y - 1);  // S
 
-		tmp = workingGrid.GetTileAt(X - 1 , Y);    // W
-		neighbors[3] = tmp;
+		neighbors[3] = workingGrid.GetTileAt(X - 1 , Y);    // W
 
 		if (checkDiagonal) {
-			tmp = workingGrid.GetTileAt(X + 1, Y + 1);    // NE
-				neighbors[4] = tmp;
+			neighbors[4] = workingGrid.GetTileAt(X + 1, Y + 1);    // NE
 
-			tmp = workingGrid.GetTileAt(X + 1, Y - 1);    // SE
-				neighbors[5] = tmp;
+			neighbors[5] = workingGrid.GetTileAt(X + 1, Y - 1);    // SE
 
-			tmp = workingGrid.GetTileAt(X - 1, Y - 1);    // SW
-				neighbors[6] = tmp;
+			neighbors[6] = workingGrid.GetTileAt(X - 1, Y - 1);    // SW
 
-			tmp = workingGrid.GetTileAt(X - 1, Y + 1);    // NW
-				neighbors[7] = tmp;
+			neighbors[7] = workingGrid.GetTileAt(X - 1, Y + 1);    // NW
 		}
 
 		return neighbors;

@@ -14,10 +14,8 @@ public class Utilities{
 			return;
 
 		float width = grid.Width / Camera.main.aspect > grid.Height ? grid.Width / Camera.main.aspect : grid.Height;
-		float size = 0;
-		size = width / 2 + 0.5f;
 
-		Camera.main.orthographicSize = size;
+		Camera.main.orthographicSize = width / 2 + 0.5f;
 		// Tile i is centred on x = i, so the grid spans -0.5 to Width-0.5 and its centre is
 		// Width/2 - 0.5.
 		Camera.main.transform.position = new Vector3(grid.Width / 2f - 0.5f, grid.Height / 2f - 0.5f, -10);
@@ -102,8 +100,8 @@ public class Utilities{
 		// 2340x1080 gives 2.17 (high), 1920x1080 gives 1.78 (middle) and 1024x768 gives 1.33
 		// (low). Exactly 2.0 counts as middle.
 		float aspectRatio = orientation == Orientation.Landscape ?
-			(float)Screen.width / (float)Screen.height :
-			(float)Screen.height / (float)Screen.width;
+			(float)Screen.width / Screen.height :
+			(float)Screen.height / Screen.width;
 
 		if (aspectRatio > 2f) {
 
