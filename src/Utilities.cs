@@ -13,9 +13,9 @@ public class Utilities{
 		if (grid == null)
 			return;
 
-		float width = grid.Width / Camera.main.aspect > grid.Height ? grid.Width / Camera.main.aspect : grid.Height;
+		float height = grid.Width / Camera.main.aspect > grid.Height ? grid.Width / Camera.main.aspect : grid.Height;
 
-		Camera.main.orthographicSize = width / 2 + 0.5f;
+		Camera.main.orthographicSize = height / 2 + 0.5f;
 		// Tile i is centred on x = i, so the grid spans -0.5 to Width-0.5 and its centre is
 		// Width/2 - 0.5.
 		Camera.main.transform.position = new Vector3(grid.Width / 2f - 0.5f, grid.Height / 2f - 0.5f, -10);
